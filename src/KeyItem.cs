@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class KeyItem : MonoBehaviour
+{
+    public string keyID = "Gold";
+}
