@@ -1,10 +1,8 @@
 using UnityEngine;
 using Xunit;
 
-public class LevelTests : World
+public class LevelTests : Level
 {
-    static void Floor() => Box(Make("Floor", new Vector3(0, -0.5f, 0)), new Vector3(40, 1, 40));
-
     // The player as the level holds it: feet at the position, a head looking down ahead, a hand.
     static AdvancedInteractionSystem Player()
     {
