@@ -131,7 +131,7 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public static readonly Vector3 gravity = new Vector3(0, -9.81f, 0);
+        internal static readonly Vector3 gravity = new Vector3(0, -9.81f, 0);
         const int DefaultRaycastLayers = ~(1 << 2);
         static readonly HashSet<(Collider, Collider)> ignored = new HashSet<(Collider, Collider)>();
         static HashSet<(Collider, Collider)> triggers = new HashSet<(Collider, Collider)>(), contacts = new HashSet<(Collider, Collider)>();
