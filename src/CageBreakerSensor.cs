@@ -19,9 +19,11 @@ public class CageBreakerSensor : MonoBehaviour
             if (breakSound != null)
                 AudioSource.PlayClipAtPoint(breakSound, transform.position);
 
-            // 2. Zapni AutoCam
+            // 2. Zapni AutoCam nebo CageCamera
             AutoCamManager auto = Camera.main.GetComponent<AutoCamManager>();
             if (auto != null) auto.ActivateGameplay();
+            CageCamera cageCam = Camera.main.GetComponent<CageCamera>();
+            if (cageCam != null) cageCam.ActivateGameplayCam();
 
             // 3. Rozbij objekt
             ExplodeParent();

@@ -56,7 +56,7 @@ public class CameraMovement : MonoBehaviour
 
         // 2. Standardní cíl (bez Dead Zone)
         float targetX = cameraPos.x;
-        float dx = playerPos.x - cameraPos.x - currentActiveOffset.x;
+        float dx = playerPos.x - (cameraPos.x - currentActiveOffset.x);
         float targetY = cameraPos.y;
 
         // 3. Matematika Dead Zone pro vodorovný pohyb (X)

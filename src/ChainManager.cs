@@ -34,7 +34,7 @@ public class ChainManager : MonoBehaviour
         {
             BreakChain();
             // Přehraje se zvuk "praskání"
-            if (breakSound != null && audioSource != null)
+            if (isBroken && breakSound != null && audioSource != null)
             {
                 audioSource.PlayOneShot(breakSound);
             }

@@ -4,13 +4,15 @@ using Xunit;
 
 public class CageTests : World
 {
-    [Theory, InlineData("HeldObject", 7), InlineData("NoSuchLayer", 0)]
-    public void CageLandingOnGroundBreaksIntoDebrisAndHandsTheCameraToGameplay(string debrisLayer, int layer)
+    [Theory, InlineData("HeldObject", 7, true), InlineData("NoSuchLayer", 0, false)]
+    public void CageLandingOnGroundBreaksIntoDebrisAndHandsTheCameraToGameplay(string debrisLayer, int layer, bool autoCam)
     {
         var cam = Make("Camera", new Vector3(0, 5, -10), "MainCamera");
         Add<Camera>(cam);
-        var gameplay = Add<CameraMovement>(cam);
-        var auto = Add<AutoCamManager>(cam, a => a.gameplayScript = gameplay);
+        var gameplay = Add<CameraMovement>(cam, m => m.enabled = false);
+        Behaviour intro = autoCam
+            ? Add<AutoCamManager>(cam, a => a.gameplayScript = gameplay)
+            : Add<CageCamera>(cam, c => c.gameplayCameraScript = gameplay);
         Box(Make("Ground", Vector3.zero, "Ground"), new Vector3(10, 1, 10), true);
         var cage = Make("Cage", new Vector3(0, 2, 0));
         Add<Rigidbody>(cage);
@@ -25,7 +27,7 @@ public class CageTests : World
         Run(40);
 
         Assert.Contains(clip, AudioSource.playedAtPoint);
-        Assert.False(auto.enabled);
+        Assert.False(intro.enabled);
         Assert.True(gameplay.enabled);
         Assert.False(cage);
         Assert.Null(bar.transform.parent);
@@ -81,7 +83,13 @@ public class CageTests : World
         Run(5);
         Assert.True(links[2].enabled);
 
+        chain.breakLinkIndex = 3;
         cage.transform.position = new Vector3(1, 0, 0);
+        Run(5);
+        Assert.True(links.TrueForAll(l => l.enabled));
+        Assert.Empty(chain.GetComponent<AudioSource>().played);
+
+        chain.breakLinkIndex = 2;
         Run(5);
         Assert.False(links[2].enabled);
         Assert.True(links[1].enabled);
