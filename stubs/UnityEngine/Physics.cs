@@ -10,7 +10,7 @@ namespace UnityEngine
     public enum CollisionDetectionMode { Discrete, Continuous, ContinuousDynamic }
     public enum RigidbodyConstraints { None = 0 }
 
-    public struct Bounds
+    internal struct Bounds
     {
         public Vector3 center, size;
         public Vector3 min => center - size / 2f;
@@ -28,7 +28,7 @@ namespace UnityEngine
         public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
         internal abstract Vector3 LocalCenter { get; }
         internal abstract Vector3 LocalSize { get; }
-        public Bounds bounds
+        internal Bounds bounds
         {
             get
             {
