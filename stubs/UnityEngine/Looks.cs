@@ -40,7 +40,7 @@ namespace UnityEngine
         public void Play() { isPlaying = true; played.Add(clip); }
         public void Stop() { isPlaying = false; }
         public void PlayOneShot(AudioClip oneShot, float volumeScale = 1f) { played.Add(oneShot); }
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { playedAtPoint.Add(clip); }
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1f) { playedAtPoint.Add(clip); }
     }
 
     public static class AudioListener
