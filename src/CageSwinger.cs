@@ -31,8 +31,8 @@ public class CageSwinger : MonoBehaviour
 
         if (localInput.magnitude > 0.1f && cageRigidbody != null)
         {
-            Vector3 pushDirection = new Vector3(localInput.x, 0, localInput.z).normalized;
-            cageRigidbody.AddForce(pushDirection * pushForce, ForceMode.Acceleration); 
+            Vector3 pushDirection = new Vector3(move.x, 0, move.z).normalized;
+            cageRigidbody.AddForce(pushDirection * pushForce * Time.deltaTime, ForceMode.VelocityChange); 
         }
     }
 

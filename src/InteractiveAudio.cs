@@ -33,7 +33,7 @@ public class InteractiveAudio : MonoBehaviour
         if (impact > minImpactForce && impactSounds.Length > 0)
         {
             float volume = Mathf.Clamp(impact * 0.1f, 0.1f, 1f) * volumeMultiplier;
-            audioSource.PlayOneShot(impactSounds[Random.Range(0, impactSounds.Length)], volume);
+            AudioSource.PlayClipAtPoint(impactSounds[Random.Range(0, impactSounds.Length)], transform.position, volume);
         }
     }
 
@@ -71,8 +71,11 @@ public class InteractiveAudio : MonoBehaviour
             audioSource.volume = Mathf.Lerp(audioSource.volume, 0, Time.deltaTime * 10f);
             if (audioSource.volume < 0.01f && audioSource.isPlaying) audioSource.Stop();
         }
-        
-        // Reset stavu pro další snímek
+    }
+
+    void FixedUpdate()
+    {
+        // Reset stavu pro další fyzikální krok (OnCollisionStay ho znovu nastaví)
         isTouchingGround = false;
     }
 }

@@ -9,6 +9,7 @@ public class ObjectFadeWhenObstructing : MonoBehaviour
     public float transparentAlpha = 0.3f;
 
     private List<Renderer> fadedObjects = new List<Renderer>();
+    private Dictionary<Renderer, Coroutine> fades = new Dictionary<Renderer, Coroutine>();
 
     void LateUpdate()
     {
@@ -31,7 +32,8 @@ public class ObjectFadeWhenObstructing : MonoBehaviour
                 // Pokud ho ještě nemáme v průhledné listě, pustíme coroutinu na fade OUT
                 if (!fadedObjects.Contains(rend))
                 {
-                    StartCoroutine(FadeObject(rend, transparentAlpha));
+                    if (fades.TryGetValue(rend, out Coroutine fade)) StopCoroutine(fade);
+                    fades[rend] = StartCoroutine(FadeObject(rend, transparentAlpha));
                 }
             }
         }
@@ -44,8 +46,9 @@ public class ObjectFadeWhenObstructing : MonoBehaviour
 
             if (!currentlyHit.Contains(rend))
             {
-                // Spustíme coroutinu na fade IN
-                StartCoroutine(FadeObject(rend, 1f));
+                // Zastavíme běžící fade OUT a spustíme coroutinu na fade IN
+                if (fades.TryGetValue(rend, out Coroutine fade)) StopCoroutine(fade);
+                fades[rend] = StartCoroutine(FadeObject(rend, 1f));
                 // Odstraníme objekt z listu
                 fadedObjects.RemoveAt(i);
             }

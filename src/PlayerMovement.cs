@@ -38,6 +38,7 @@ public class PlayerMovement : MonoBehaviour
     {
         bool isPhysicallyGrounded = Physics.CheckSphere(groundCheck.position, groundDistance, groundMask);
         isGrounded = isPhysicallyGrounded || controller.isGrounded;
+        if (!isGrounded) currentPlatform = null;
 
         if (isGrounded && velocity.y < 0){ velocity.y = -2f;}
         float moveX = Input.GetAxis("Horizontal");

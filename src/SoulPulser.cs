@@ -45,7 +45,7 @@ public class SoulPulser : MonoBehaviour
             soulLight.intensity = Mathf.Lerp(minIntensity, maxIntensity, sine);
 
         // Mírné pulzování průhlednosti
-        if (mat != null)
+        if (mat != null && mat.HasProperty("_Color"))
         {
             Color c = baseColor;
             c.a = Mathf.Lerp(0.3f, 0.8f, sine);

@@ -153,5 +153,11 @@ public class CageTests : World
         Input.SetAxis("Horizontal", 0f);
         Run(10);
         Assert.Equal(0.545f, rider.transform.position.x, 3);
+
+        Time.fixedDeltaTime = 0.02f;
+        cage.linearVelocity = Vector3.zero;
+        Input.SetAxis("Horizontal", 1f);
+        Run(20, 0.01f);
+        Assert.Equal(1f, cage.linearVelocity.x, 3);
     }
 }

@@ -96,5 +96,10 @@ public class CameraTests : Level
         Walk(1, 40);
         Run(60);
         Assert.Equal(1f, tree.color.a);
+
+        Walk(-1, 20);
+        Walk(1, 10);
+        Run(100);
+        Assert.Equal(1f, tree.color.a);
     }
 }

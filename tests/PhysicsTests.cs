@@ -66,12 +66,19 @@ public class PhysicsTests : Level
         AudioClip bump = new AudioClip(), drag = new AudioClip();
         var source = Add<InteractiveAudio>(crate.gameObject, a => { a.impactSounds = new[] { bump }; a.dragSound = drag; }).GetComponent<AudioSource>();
         Run(50);
-        Assert.Equal(new[] { bump }, source.played);
+        Assert.Equal(new[] { bump }, AudioSource.playedAtPoint);
         Hold(KeyCode.LeftShift);
         Walk(1, 30);
-        Assert.Equal(new[] { bump, drag }, source.played);
+        Assert.Equal(new[] { drag }, source.played);
         Assert.True(source.isPlaying);
         Run(200);
         Assert.False(source.isPlaying);
+
+        // Two frames a physics step: the loop still rises toward its volume for the speed.
+        Time.fixedDeltaTime = 0.02f;
+        crate.linearDamping = 0;
+        crate.linearVelocity = new Vector3(1, 0, 0);
+        Run(50, 0.01f);
+        Assert.Equal(0.5f, source.volume, 1);
     }
 }

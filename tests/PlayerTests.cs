@@ -56,6 +56,13 @@ public class PlayerTests : Level
         floor.transform.position += new Vector3(0, 0, 2);
         Run(1);
         Assert.Equal(2f, player.transform.position.z, 2);
+        Input.SetButton("Jump", false);
+        Run(1);
+        Input.SetButton("Jump", true);
+        Run(5);
+        floor.transform.position += new Vector3(0, 0, 2);
+        Run(1);
+        Assert.Equal(2f, player.transform.position.z, 2);
     }
 
     [Fact]
