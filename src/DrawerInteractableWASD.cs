@@ -226,12 +226,12 @@ public class DrawerInteractableWASD : MonoBehaviour
         Vector3 openPos = closedPos + (slideDirection.normalized * slideDistance);
         // World positions of the closed and fully open local positions, converted through the
         // parent so they match what slidingPart.localPosition is set to.
-        Vector3 currentWorldSurface = refTransform.TransformPoint(closedPos);
+        Vector3 closedWorldSurface = refTransform.TransformPoint(closedPos);
         Vector3 openWorldSurface = refTransform.TransformPoint(openPos);
 
         // 2. Cíl
-        Vector3 targetCenter = Vector3.Lerp(currentWorldSurface, openWorldSurface, CurrentPercent);
-        Vector3 drawerForward = (openWorldSurface - currentWorldSurface).normalized;
+        Vector3 targetCenter = Vector3.Lerp(closedWorldSurface, openWorldSurface, CurrentPercent);
+        Vector3 drawerForward = (openWorldSurface - closedWorldSurface).normalized;
         // The target stands playerHoldOffset beyond the drawer's current point along the opening
         // direction, at the player's own height so only horizontal movement is requested.
         Vector3 desiredPos = targetCenter + (drawerForward * playerHoldOffset);
@@ -240,18 +240,18 @@ public class DrawerInteractableWASD : MonoBehaviour
         // 3. DETEKCE NÁRAZU
         Vector3 moveVector = desiredPos - playerTransform.position;
         // The raycast below starts 1 above a point 0.4 ahead of the player toward the target and
-        // looks 2 down, so gapBelow is true when groundLayer geometry lies under that next step.
+        // looks 2 down, so groundAhead is true when groundLayer geometry lies under that next step.
         Vector3 probeDir = moveVector.normalized;
 
         // Raycastujeme od středu hráče o 0.4m dopředu
-        bool gapBelow = Physics.Raycast(playerTransform.position + (probeDir * 0.4f) + Vector3.up, Vector3.down, 2f, groundLayer);
+        bool groundAhead = Physics.Raycast(playerTransform.position + (probeDir * 0.4f) + Vector3.up, Vector3.down, 2f, groundLayer);
 
         // Pokus o otevření zavřeného šuplíku
         bool wantsToOpen = Vector3.Dot(moveVector, drawerForward) < 0;
 
         // wantsToOpen is true when the dot product is negative, meaning the move goes against the
         // opening direction; if neither flag is true, the player is not moved this frame.
-        if (gapBelow || wantsToOpen)
+        if (groundAhead || wantsToOpen)
         {
             // Moves a fraction of the remaining offset scaled by followSpeed through the
             // controller, so walls still block the player.
