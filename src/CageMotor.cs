@@ -32,8 +32,8 @@ public class CageMotor : MonoBehaviour
         float velocityX = rb.linearVelocity.x;
 
         // Tlačíme jen ve směru pohybu (nebo z klidu)
-        bool canPush = (input > 0f && velocityX > -0.1f) | (input < 0f && velocityX < 0.1f);
-        if (input != 0f & canPush)
+        bool canPush = (input > 0f && velocityX > -0.1f) || (input < 0f && velocityX < 0.1f);
+        if (input != 0f && canPush)
         {
             rb.AddForce(Vector2.right * input * swingForce, ForceMode2D.Force);
         }
