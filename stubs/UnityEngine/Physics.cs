@@ -95,8 +95,7 @@ namespace UnityEngine
     {
         public Collider collider { get; internal set; }
         public Transform transform => collider.transform;
-        public Vector3 point { get; internal set; }
-        public float distance { get; internal set; }
+        internal float distance;
     }
 
     public class Rigidbody : Component
@@ -263,7 +262,7 @@ namespace UnityEngine
                     exit = MathF.Min(exit, MathF.Max(t1, t2));
                 }
                 if (enter > 0 && enter <= exit && enter <= maxDistance)
-                    hits.Add(new RaycastHit { collider = c, point = origin + d * enter, distance = enter });
+                    hits.Add(new RaycastHit { collider = c, distance = enter });
             }
             return hits.OrderBy(h => h.distance).ToList();
         }
